@@ -44,7 +44,7 @@ public class CharacterComponents : MonoBehaviour
 
         if (price)
         {
-            price.text = GlobalGameManager.instance.characterStates[GlobalGameManager.instance.playerIndex].price.ToString("N0");
+            price.text = GlobalGameManager.instance.characterStates[characterIndex].price.ToString("N0");
         }
 
         // With no player, each text shows the maximum of property i for the character.
@@ -69,7 +69,7 @@ public class CharacterComponents : MonoBehaviour
         {
             // Loads Resources path "Animations/UI/Animator_<name>_UI"; Resources.Load gives null
             // when no asset has that path.
-            characterImg.GetComponent<Animator>().runtimeAnimatorController = Resources.Load("Animations/UI/Animator_" + GlobalGameManager.instance.characterStates[GlobalGameManager.instance.playerIndex].name + "_UI", typeof(RuntimeAnimatorController)) as RuntimeAnimatorController;
+            characterImg.GetComponent<Animator>().runtimeAnimatorController = Resources.Load("Animations/UI/Animator_" + GlobalGameManager.instance.characterStates[characterIndex].name + "_UI", typeof(RuntimeAnimatorController)) as RuntimeAnimatorController;
         }
         if(bossImg)
 		{
