@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>The prefabs under Resources/Prefabs, as the editor's prefab files hold them.</summary>
 public static partial class Host
 {
-    const float Run = -3.55f;  // the running player's centre: items here are touched
-    const float High = -1.5f;  // reached by a jump
+    const float Run = -3.55f;  // within the running player's body (-4 to -1.3): items here are touched
+    const float High = 0.5f;   // reached by a jump
 
     static void Prefab(string path, Func<GameObject> build) => EngineHost.Build(() => Resources.Register(path, build()));
 
@@ -89,7 +89,8 @@ public static partial class Host
     static GameObject Item(GameObject items, string name, ItemCollect.eItemKind kind, float value, float x, float y)
     {
         GameObject item = Obj(name, items, x, y);
-        item.layer = 9;
+        // Obstacles are not on the Item layer, so a magnet does not pull them.
+        item.layer = kind == ItemCollect.eItemKind.ITEM_OBSTACLE ? 11 : 9;
         Trigger(item, 0.5f, 0.5f);
         item.AddComponent<MoveObject>();
         item.AddComponent<SpriteRenderer>();

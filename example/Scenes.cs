@@ -175,7 +175,7 @@ public static partial class Host
         AudioSource gameEnd = Audio("GameEndSound", null, "GameEnd", 2f);
         AudioSource gameClear = Audio("GameClearSound", null, "GameClear", 2f);
 
-        GameObject p = Obj("Player", null, -6f, -3.55f, 0f);
+        GameObject p = Obj("Player", null, -6f, -4f, 0f);
         p.tag = "Player";
         p.layer = LayerMask.NameToLayer("Player");
         p.transform.localScale = new Vector3(3f, 3f, 1f);
@@ -183,10 +183,13 @@ public static partial class Host
         player.animator = p.AddComponent<Animator>();
         Set(player, "spriteRenderer", p.AddComponent<SpriteRenderer>());
         p.AddComponent<Rigidbody2D>();
-        p.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
+        // Its origin is at its feet; the magnet pulls items to 2 above it, inside the body.
+        BoxCollider2D body = p.AddComponent<BoxCollider2D>();
+        body.size = new Vector2(0.3f, 0.9f);
+        body.offset = new Vector2(0f, 0.45f);
         LayerMask ground = 1 << 8;
         Set(player, "whatIsGound", ground);
-        Set(player, "groundCheckers", new[] { Obj("GroundChecker1", p, -0.1f, -0.16f).transform, Obj("GroundChecker2", p, 0.1f, -0.16f).transform });
+        Set(player, "groundCheckers", new[] { Obj("GroundChecker1", p, -0.1f, -0.01f).transform, Obj("GroundChecker2", p, 0.1f, -0.01f).transform });
         Set(player, "hitSound", Audio("HitSound", p, "Hit", 0.3f));
         Set(player, "jumpSound", Audio("JumpSound", p, "Jump", 0.3f));
 

@@ -273,16 +273,12 @@ public class GlobalGameManager : MonoBehaviour
 	// the current stage's high score
 	public void ReportScore()
 	{
-		if (!IsGoogleSigned())
-			return;
 		int stage = (int)currentGameStatus.currentStage;
 		PlayGamesPlatform.Instance.ReportScore(Mathf.RoundToInt(highScores[stage]), LEADERBOARD_STAGES[stage]);
 	}
 
 	public void ReportUnlockScores(float score)
 	{
-		if (!IsGoogleSigned())
-			return;
 		for (int i = 0; i < unlockScores.Length; i++)
 		{
 			if (Mathf.RoundToInt(score) >= unlockScores[i])
@@ -294,33 +290,25 @@ public class GlobalGameManager : MonoBehaviour
 
 	public void ReportTotalGold()
 	{
-		if (!IsGoogleSigned())
-			return;
 		PlayGamesPlatform.Instance.ReportScore(totalCollectedGold, LEADERBOARD_TOTAL_GOLD);
 	}
 
 	public void ReportUnlockCharacter(int index)
 	{
-		if (!IsGoogleSigned())
-			return;
 		PlayGamesPlatform.Instance.ReportProgress(ACHIEVEMENT_CHARACTERS[index], 100.0);
 	}
 
-	// A won stage is marked cleared whether or not the player is signed in.
+	// A won stage is marked cleared and saved; the service keeps the achievement.
 	public void ReportUnlockDefeatBoss(int stage)
 	{
 		stageStates[stage].cleard = 1;
 		PlayerPrefData.SetStageClear(stage, 1);
-		if (!IsGoogleSigned())
-			return;
 		PlayGamesPlatform.Instance.ReportProgress(ACHIEVEMENT_BOSSES[stage], 100.0);
 	}
 
 	public void ReportDefeatCount(int stage)
 	{
 		PlayerPrefData.SetDefeatCount(stage, PlayerPrefData.GetDefeatCount(stage) + 1);
-		if (!IsGoogleSigned())
-			return;
 		PlayGamesPlatform.Instance.IncrementAchievement(ACHIEVEMENT_DEFEAT_COUNTS[stage], 1);
 	}
 

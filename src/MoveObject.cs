@@ -105,7 +105,7 @@ public class MoveObject : MonoBehaviour {
         {
             float dx = Mathf.Min(Mathf.Abs(transform.position.x - playerObject.transform.position.x), 1.0f);
             // The vertical target is 2 units above the player's origin.
-            float dy = Mathf.Min(Mathf.Abs(transform.position.y - playerObject.transform.position.y + 2.0f), 1.0f);
+            float dy = Mathf.Min(Mathf.Abs(transform.position.y - (playerObject.transform.position.y + 2.0f)), 1.0f);
             float xx = 0.0f;
             float yy = 0.0f;
             if(playerObject.transform.position.x > transform.position.x)
