@@ -83,20 +83,15 @@ public static partial class Host
 
         GameObject canvas = Obj("MenuCanvas");
         MenuCanvas menu = canvas.AddComponent<MenuCanvas>();
-        CharacterComponents main = canvas.AddComponent<CharacterComponents>();
-        menu.characterComponents = main;
         Set(menu, "title", Txt(canvas, "Title"));
         Set(menu, "runButtonText", Txt(canvas, "RunText"));
         Set(menu, "leaderboardText", Txt(canvas, "LeaderboardText"));
         Set(menu, "achievementText", Txt(canvas, "AchievementText"));
+        CharacterComponents main = Character(canvas);
+        menu.characterComponents = main;
         main.totalGold = Txt(canvas, "Gold");
-        main.charName = Txt(canvas, "CharName");
-        main.price = Txt(canvas, "Price");
-        main.description = Txt(canvas, "Description");
-        main.characterProperties = Txts(canvas, "Property", 4);
         Set(menu, "attributeTexts", Txts(canvas, "Attribute", 4));
         Set(menu, "needGolds", Txts(canvas, "NeedGold", 4));
-        main.characterImg = Img(canvas, "CharacterImg", Color.white, null, true);
         main.bossImg = Img(canvas, "BossImg", Color.white, null, true);
         Set(menu, "characterImg", main.characterImg);
         Set(menu, "bossImg", main.bossImg);

@@ -32,7 +32,7 @@ public class MenuTests : GameTest
 		File.WriteAllText(prefsFile, "LanguageString\ts\t한국어\nHighScore0\tf\t12.6\nStageClear0\ti\t1\n");
 		Host.Start();
 		Sees(Run("show"), "Title: 달릴 친구를 고르세요", "RunText: 달리기", "Attribute0: 체력", "Attribute3: 행운",
-			"MenuCanvas/Gold: 500", "CharName: Wolfoo", "MenuCanvas/Property0: 100", "MenuCanvas/Property1: 10",
+			"MenuCanvas/Gold: 500", "MenuCanvas/Name: Wolfoo", "MenuCanvas/Property0: 100", "MenuCanvas/Property1: 10",
 			"MenuCanvas/Property2: 5", "MenuCanvas/Property3: 1", "NeedGold0: 100", "NeedGold1: 100", "NeedGold2: 100",
 			"NeedGold3: 500", "BossName: Boxer", "HighScore: 13", "ClearImage: [image Clear]",
 			"MenuBackgroundAudio: [playing, volume 1]");
@@ -43,11 +43,11 @@ public class MenuTests : GameTest
 	{
 		Game.characterStates[1].currentLevel[0] = 3;
 		string s = Screen("click MenuCanvas.OnPrevCharacter");
-		Sees(s, "CharName: Cower", "MenuCanvas/Price: 12,000", "MenuCanvas/Property0: 160", "CharacterImg: [image 0,0,0,255 Animations/UI/Animator_Cower_UI]");
+		Sees(s, "MenuCanvas/Name: Cower", "MenuCanvas/Price: 12,000", "MenuCanvas/Property0: 160", "CharacterImg: [image 0,0,0,255 Animations/UI/Animator_Cower_UI]");
 		s = Screen("click MenuCanvas.OnNextCharacter", "click MenuCanvas.OnNextCharacter");
-		Sees(s, "CharName: Foxy", "Description: A quick fox", "MenuCanvas/Property0: 130", "MenuCanvas/Property3: 2", "NeedGold0: 300", "[image 0,0,0,255 Animations/UI/Animator_Foxy_UI]");
+		Sees(s, "MenuCanvas/Name: Foxy", "Description: A quick fox", "MenuCanvas/Property0: 130", "MenuCanvas/Property3: 2", "NeedGold0: 300", "[image 0,0,0,255 Animations/UI/Animator_Foxy_UI]");
 		s = Screen("click MenuCanvas.OnNextCharacter", "click MenuCanvas.OnNextCharacter", "click MenuCanvas.OnNextCharacter", "click MenuCanvas.OnNextCharacter");
-		Sees(s, "CharName: Wolfoo", "MenuCanvas/CharacterImg: [image Animations/UI/Animator_Wolfoo_UI]");
+		Sees(s, "MenuCanvas/Name: Wolfoo", "MenuCanvas/CharacterImg: [image Animations/UI/Animator_Wolfoo_UI]");
 		Assert.Equal(0, Game.playerIndex);
 	}
 
@@ -206,7 +206,7 @@ public class MenuTests : GameTest
 		Game.UpdatePlayerPrefabs();
 		Game.LoadFromPrefabs();
 		Game.playerIndex = 1;
-		Sees(Screen("click MenuCanvas.ResetPrefabs"), "MenuCanvas/Gold: 500", "CharName: Wolfoo", "MenuCanvas/Property2: 5", "HighScore: 0");
+		Sees(Screen("click MenuCanvas.ResetPrefabs"), "MenuCanvas/Gold: 500", "MenuCanvas/Name: Wolfoo", "MenuCanvas/Property2: 5", "HighScore: 0");
 		Assert.Equal(0, Game.characterStates[1].own);
 		Assert.Equal(1, Game.characterStates[0].currentLevel[2]);
 		Assert.False(Game.stageStates[1].opened);
