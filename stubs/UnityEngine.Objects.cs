@@ -33,12 +33,6 @@ namespace UnityEngine
 			if (!(original is GameObject go) || !go) throw new ArgumentException("The Object you want to instantiate is null.");
 			return EngineHost.Copy(go);
 		}
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			foreach (GameObject go in EngineHost.Objects)
-				if (go.activeInHierarchy && go.GetComponent<T>() is T c) return c;
-			return null;
-		}
 		public override string ToString() => name;
 	}
 
@@ -75,12 +69,6 @@ namespace UnityEngine
 				if (c is T t && !c.destroyed) return t;
 			return default;
 		}
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in components)
-				if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-			return null;
-		}
 
 		public T AddComponent<T>() where T : Component, new()
 		{
@@ -90,11 +78,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			T[] all = GetComponentsInChildren<T>();
-			return all.Length > 0 ? all[0] : default;
-		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> found = new List<T>();
@@ -137,7 +120,6 @@ namespace UnityEngine
 		public string tag { get => owner.tag; set => owner.tag = value; }
 		public override string name { get => owner.name; set => owner.name = value; }
 		public T GetComponent<T>() => owner.GetComponent<T>();
-		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
 	}
 
@@ -169,8 +151,6 @@ namespace UnityEngine
 			newParent?.children.Add(this);
 			position = world;
 		}
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public Transform Find(string childName) => children.Find(c => c.name == childName);
 	}
 
@@ -288,10 +268,9 @@ namespace UnityEngine
 			assets[path] = placeholder;
 			return placeholder;
 		}
-		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 	}
 
-	public enum KeyCode { None, Escape, Space }
+	public enum KeyCode { None, Escape }
 
 	public static class Input
 	{

@@ -11,7 +11,7 @@ using Obj = UnityEngine.Object;
 // The Bridge and Stage scenes, played from the menu through the console commands.
 public class StageTests : GameTest
 {
-	static Player P => Obj.FindObjectOfType<Player>();
+	static Player P => GameObject.Find("Player").GetComponent<Player>();
 	static float Y => P.transform.position.y;
 	static float Score => Game.currentGameStatus.gameScore;
 	static float Lost => 100f - Score - P.currentHP; // stage 1's Wolfoo: what hits took, beyond the drain
@@ -313,7 +313,7 @@ public class StageTests : GameTest
 		GameObject whole = Tile("1", -39.5f); // its last ground at the destroyer (x -22)
 		GameObject part = Tile("2", -24.5f); // its first ground there
 		Transform grounds = part.transform.Find("Grounds");
-		GameObject first = grounds.GetChild(0).gameObject, second = grounds.GetChild(1).gameObject;
+		GameObject first = grounds.Find("Ground0").gameObject, second = grounds.Find("Ground1").gameObject;
 		GameObject background = Spawn("Prefabs/Maps/Stage1/Background", new Vector3(-5, 0, 10));
 		GameObject cloud = Spawn("Prefabs/Maps/Stage1/BackgroundObject", new Vector3(-22, 0, 5));
 		Run("tick 2");
@@ -348,7 +348,8 @@ public class StageTests : GameTest
 		Enter();
 		Transform items = Tile("100", -10).transform.Find("Items");
 		items.position = new Vector3(-10, 20, 0); // out of everyone's way
-		GameObject thrown = items.GetChild(0).gameObject, lying = items.GetChild(1).gameObject;
+		ItemCollect[] weapons = items.GetComponentsInChildren<ItemCollect>();
+		GameObject thrown = weapons[0].gameObject, lying = weapons[1].gameObject;
 		Run("tick");
 		thrown.GetComponent<MoveObject>().SetToRight(1f);
 		float x = thrown.transform.position.x, lx = lying.transform.position.x;
