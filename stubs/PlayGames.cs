@@ -33,51 +33,42 @@ namespace GooglePlayGames
 			Console.WriteLine("[PlayGames] signed out");
 		}
 
-		// false, and nothing kept, when nobody is signed in
-		bool Refused(string what, Action<bool> callback)
+		// nothing kept when nobody is signed in
+		bool Refused(string what)
 		{
-			if (authenticated)
-				return false;
-			Console.WriteLine("[PlayGames] not signed in: " + what + " not reported");
-			if (callback != null)
-				callback(false);
-			return true;
+			if (!authenticated)
+				Console.WriteLine("[PlayGames] not signed in: " + what + " not reported");
+			return !authenticated;
 		}
 
-		public void ReportScore(long score, string board, Action<bool> callback = null)
+		public void ReportScore(long score, string board)
 		{
-			if (Refused("score for " + board, callback))
+			if (Refused("score for " + board))
 				return;
 			long best;
 			if (!scores.TryGetValue(board, out best) || score > best)
 				scores[board] = best = score;
 			Console.WriteLine("[PlayGames] score " + score + " reported to " + board + " (best " + best + ")");
-			if (callback != null)
-				callback(true);
 		}
 
-		public void ReportProgress(string id, double value, Action<bool> callback = null)
+		public void ReportProgress(string id, double value)
 		{
-			if (Refused("achievement " + id, callback))
+			if (Refused("achievement " + id))
 				return;
 			double kept;
 			if (!progress.TryGetValue(id, out kept) || value > kept)
 				progress[id] = kept = value;
 			Console.WriteLine("[PlayGames] achievement " + id + " progress " + value + (kept >= 100 ? " (unlocked)" : ""));
-			if (callback != null)
-				callback(true);
 		}
 
-		public void IncrementAchievement(string id, int count, Action<bool> callback = null)
+		public void IncrementAchievement(string id, int count)
 		{
-			if (Refused("achievement " + id, callback))
+			if (Refused("achievement " + id))
 				return;
 			int total;
 			steps.TryGetValue(id, out total);
 			steps[id] = total += count;
 			Console.WriteLine("[PlayGames] achievement " + id + " incremented by " + count + " (total " + total + ")");
-			if (callback != null)
-				callback(true);
 		}
 
 		public void ShowLeaderboardUI()
