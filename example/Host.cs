@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The Unity player's part: registers the scenes and prefabs (Scenes.cs, Prefabs.cs), starts in
-/// Menu, and runs one command at a time: click, type, press, tick, show, quit.
+/// Menu, and runs one command at a time: click, type, slide, press, tick, show, quit.
 /// </summary>
 public static partial class Host
 {
@@ -39,6 +39,13 @@ public static partial class Host
                     GameObject field = w.Length > 1 ? Active().FirstOrDefault(g => g.name == w[1] && g.GetComponent<InputField>()) : null;
                     if (field) field.GetComponent<InputField>().text = w.Length > 2 ? w[2] : "";
                     else output.WriteLine("no input field: " + (w.Length > 1 ? w[1] : ""));
+                    break;
+                case "slide":
+                    GameObject knob = w.Length > 1 ? Active().FirstOrDefault(g => g.name == w[1] && g.GetComponent<Slider>()) : null;
+                    float value = 0;
+                    if (!knob) output.WriteLine("no slider: " + (w.Length > 1 ? w[1] : ""));
+                    else if (w.Length < 3 || !float.TryParse(w[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value)) output.WriteLine("not a number: " + (w.Length > 2 ? w[2] : ""));
+                    else knob.GetComponent<Slider>().value = Math.Clamp(value, 0f, 1f); // a drag stays within the slider's 0 to 1
                     break;
                 case "press":
                     if (w.Length == 2 && (w[1] == "Escape" || w[1] == "Jump" || w[1] == "Mouse0")) Input.Press(w[1]);

@@ -82,7 +82,7 @@ public class GlobalGameManager : MonoBehaviour
 	};
 	// stages: boss and the previous stage's high score that opens it
 	static readonly string[] bossNames = { "Boxer", "Wang", "Pengu", "R.Boxer" };
-	static readonly int[] openScores = { 0, 30, 60, 90 };
+	static readonly int[] openScores = { 0, 50, 70, 90 };
 	static readonly bool[] stageEnabled = { true, true, true, true };
 
 	// leaderboards and achievements

@@ -7,12 +7,39 @@ using UnityEngine;
 /// </summary>
 public class LoadScripts : MonoBehaviour
 {
-	// Tile order of each stage; the numbers name the prefabs under Prefabs/Maps/Stage{n}/.
+	// Tile order of each stage; the numbers name the prefabs under Prefabs/Maps/Stage{n}/. Each stage is
+	// longer than the last, so that its boss comes after the score that opens the next stage.
 	static readonly int[][] stageMaps = {
-		new int[] { 1, 2, 1, 3, 2, 1, 3, 2 },
-		new int[] { 2, 1, 3, 1, 2, 3, 2, 1 },
-		new int[] { 1, 3, 2, 3, 1, 2, 3, 1 },
-		new int[] { 3, 2, 1, 3, 2, 3, 1, 3 }
+		new int[] {
+			1, 2, 1, 3, 2, 1, 3, 2,
+			1, 2, 1, 3, 2, 1, 3, 2,
+			1, 2, 1, 3, 2, 1, 3, 2,
+			1, 2, 1, 3, 2, 1, 3, 2
+		},
+		new int[] {
+			2, 1, 3, 1, 2, 3, 2, 1,
+			2, 1, 3, 1, 2, 3, 2, 1,
+			2, 1, 3, 1, 2, 3, 2, 1,
+			2, 1, 3, 1, 2, 3, 2, 1,
+			2, 1, 3, 1, 2, 3, 2, 1
+		},
+		new int[] {
+			1, 3, 2, 3, 1, 2, 3, 1,
+			1, 3, 2, 3, 1, 2, 3, 1,
+			1, 3, 2, 3, 1, 2, 3, 1,
+			1, 3, 2, 3, 1, 2, 3, 1,
+			1, 3, 2, 3, 1, 2, 3, 1,
+			1, 3, 2, 3, 1, 2, 3, 1
+		},
+		new int[] {
+			3, 2, 1, 3, 2, 3, 1, 3,
+			3, 2, 1, 3, 2, 3, 1, 3,
+			3, 2, 1, 3, 2, 3, 1, 3,
+			3, 2, 1, 3, 2, 3, 1, 3,
+			3, 2, 1, 3, 2, 3, 1, 3,
+			3, 2, 1, 3, 2, 3, 1, 3,
+			3, 2, 1, 3, 2, 3, 1, 3
+		}
 	};
 	public float tileStartX = -15f;
 	public float spawnX = 30f;

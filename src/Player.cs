@@ -97,11 +97,12 @@ public class Player : MonoBehaviour
 						// item was still active; once any item is active (2), the status stays 2
 						// so no expiry blink starts while another item runs.
 						preBlinkingStatus = ((preBlinkingStatus == 2) ? 2 : ((this.items[i].Blinking) ? 3 : 2));
-						// Item 8's effect object exists only while the item is owned, so it is
-						// destroyed on expiry.
+						// Item 8's effect object and speed last only while the item is owned, so
+						// both end on expiry.
 						if (i == 8)
 						{
 							Destroy(this.items[i].addon);
+							GlobalGameManager.instance.currentGameStatus.baseSpeed = 10f;
 						}
 					}
 					else
@@ -274,8 +275,7 @@ public class Player : MonoBehaviour
 		switch (item)
 		{
 			case ItemCollect.eItemKind.ITEM_LEMON:
-				// Only the speed is set here; the shown code never sets it back when the item
-				// expires.
+				// The speed goes back to the base speed when the item expires (Update).
 				GlobalGameManager.instance.currentGameStatus.baseSpeed = 20f;
 				this.items[(int)item].Blinking = true;
 				items[(int)item].addon = Instantiate(Resources.Load("Prefabs/Dynamics/RunEffect", typeof(GameObject))) as GameObject;

@@ -107,15 +107,15 @@ public class MenuTests : GameTest
 	public void J6_SoundOption()
 	{
 		Sees(Screen("click MenuCanvas.OnOption"), "OptionPanel: [open]", "SoundSlider: [slider 1]");
-		Slider slider = GameObject.Find("OptionPanel/SoundSlider").GetComponent<Slider>();
-		slider.value = 0.3f;
+		Assert.Equal("no slider: NoSuchSlider\n", Run("slide NoSuchSlider 0.5").Replace("\r", ""));
+		Assert.Equal("not a number: loud\n", Run("slide SoundSlider loud").Replace("\r", ""));
+		Sees(Screen("slide SoundSlider 0.3"), "SoundSlider: [slider 0.3]");
 		string s = Screen("click MenuCanvas.OnConfirmOption");
 		Sees(s, "MenuBackgroundAudio: [playing, volume 0.3]");
 		Assert.DoesNotContain("OptionPanel", s);
 		Assert.Equal(0.3f, PlayerPrefData.GetSoundValue());
-		Run("click MenuCanvas.OnOption");
-		slider.value = 0.9f;
-		Sees(Screen("click MenuCanvas.OnCancelOption"), "MenuBackgroundAudio: [playing, volume 0.3]");
+		Run("click MenuCanvas.OnOption", "slide SoundSlider 0.8");
+		Sees(Screen("click MenuCanvas.OnCancelOption"), "MenuBackgroundAudio: [playing, volume 0.3]", "ClickSound: [playing, volume 0.3]");
 		Assert.Equal(0.3f, Game.option.sound);
 	}
 
@@ -296,12 +296,12 @@ public class MenuTests : GameTest
 	[Fact]
 	public void StageOpensFromPreviousHighScore()
 	{
-		PlayerPrefData.SetHighScores(0, 30f);
-		PlayerPrefData.SetHighScores(1, 59.4f);
+		PlayerPrefData.SetHighScores(0, 50f);
+		PlayerPrefData.SetHighScores(1, 69.4f);
 		PlayerPrefData.SetHighScores(2, 89.6f);
 		Game.LoadFromPrefabs();
 		Assert.Equal(new[] { true, true, false, true }, Game.stageStates.Select(s => s.opened));
-		PlayerPrefData.SetHighScores(0, 29.4f);
+		PlayerPrefData.SetHighScores(0, 49.4f);
 		Game.LoadFromPrefabs();
 		Assert.True(Game.stageStates[0].opened);
 		Assert.False(Game.stageStates[1].opened);

@@ -88,7 +88,7 @@ public class StageTests : GameTest
 			"click MenuCanvas.OnCheckCoupon", "click MenuCanvas.OnCancelOption", "click MenuCanvas.OnNextCharacter",
 			"click MenuCanvas.OnNextCharacter", "click MenuCanvas.OnCharacter", "click MenuCanvas.OnPurchase",
 			"click MenuCanvas.OnCancelPurchase", "click MenuCanvas.OnUpgrade 0");
-		Game.stageStates[1].opened = true; // as if stage 1 had been run past 30
+		Game.stageStates[1].opened = true; // as if stage 1 had been run past 50
 		Run("click MenuCanvas.OnNextStage", "click MenuCanvas.OnRun", "tick 20");
 		Assert.Equal("Animations/Player/Animator_Droid", P.animator.runtimeAnimatorController.name);
 		Assert.InRange(P.currentHP, 131.5f, 132f); // Droid's 120 HP, +12 for the level bought
@@ -190,6 +190,7 @@ public class StageTests : GameTest
 		Until(() => P.transform.localScale.x == 3f, 80);
 		Assert.False(P.animator.GetBool("bAttack"));
 		Assert.True(effect == null, "the run effect ends with the lemon");
+		Assert.Contains("StageCanvas/Speed: 10", Run("show")); // and so does its speed
 		Assert.True(Blinks(), "the player blinks as the items run out");
 		Assert.True(hp - P.currentHP < 2f, "no hit made that blink");
 
@@ -229,31 +230,30 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void J24_GameOverSettlesGoldHighScoreNextStageSavesAndBackToMenu()
+	public void J24_GameOverSettlesGoldHighScoreSavesAndBackToMenu()
 	{
 		Enter();
-		Run("tick 40");
-		Game.currentGameStatus.gameScore += 29.5f; // as after a 30-second run
-		P.currentHP = 0.5f;
-		string s = Run("tick 60", "show");
+		Until(() => GameObject.Find("GameOverScreen"), 3000); // no jumps: Wolfoo's 100 HP run out before the boss
+		string s = Run("show");
 		Assert.Contains("StageCanvas/GameOverScreen: [open]", s);
 		Assert.Contains("GameOverScreen/GameOverText: Game Over", s);
 		Assert.Contains("GameOverScreen/CharacterImg0: [image Wolfoo]", s);
 		Assert.Contains("GameEndSound: [playing", s);
+		Assert.DoesNotContain("BossPanel", s);
 		Assert.Equal(0f, Time.timeScale);
 		int runGold = Game.currentGameStatus.gameGold, best = Mathf.RoundToInt(Score);
-		Assert.Equal(50, runGold);
-		Assert.InRange(best, 30, 31);
+		Assert.True(runGold > 500, "gold picked up: " + runGold);
+		Assert.InRange(best, 25, 45);
 		Assert.Equal(500 + runGold, Game.gold);
 		Assert.Equal(best, Mathf.RoundToInt(Game.highScores[0]));
-		Assert.True(Game.stageStates[1].opened);
+		Assert.False(Game.stageStates[1].opened, "stage 2 opens at 50");
 		string saved = File.ReadAllText(prefsFile);
 		Assert.Contains("Gold\ti\t" + (500 + runGold), saved);
-		Assert.Matches(@"HighScore0\tf\t3[01]", saved);
+		Assert.Matches(@"HighScore0\tf\t" + (int)Game.highScores[0] + @"\.", saved);
 
 		s = Run("click GameOverCanvas.OnBackToMenu", "tick", "show");
 		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
-		Assert.Contains("MenuCanvas/Gold: " + (500 + runGold), s);
+		Assert.Contains("MenuCanvas/Gold: " + (500 + runGold).ToString("N0"), s);
 		Assert.Contains("MenuCanvas/HighScore: " + best, s);
 		Assert.Contains("MenuBackgroundAudio: [playing", s);
 		Assert.Equal(1f, Time.timeScale);
@@ -262,8 +262,10 @@ public class StageTests : GameTest
 	[Fact]
 	public void J25_BossComesAfterTheMapWeaponsBringItDownAndTheStageIsCleared()
 	{
+		Run("click MenuCanvas.OnOption", "type CouponInput showmethemoney", "click MenuCanvas.OnCheckCoupon", "click MenuCanvas.OnCancelOption");
+		for (int i = 0; i < 9; i++) Run("click MenuCanvas.OnUpgrade 0"); // 190 HP: enough to reach the boss and beat it
 		Enter();
-		Until(() => GameObject.Find("Boxer"), 1500);
+		Until(() => GameObject.Find("Boxer"), 3000);
 		Assert.NotEmpty(Live(g => g.name == "100"));
 		string s = Run("show");
 		Assert.Contains("BossPanel/BossName: Boxer", s);
@@ -283,6 +285,7 @@ public class StageTests : GameTest
 		Assert.DoesNotContain("CharacterImg0", s);
 		Assert.Single(Live(g => g.GetComponent<Boss>()));
 		Assert.Equal(1, Game.stageStates[0].cleard);
+		Assert.True(Game.stageStates[1].opened, "the win's score " + Score + " opens stage 2");
 		Assert.Contains("MenuCanvas/ClearImage: [image Clear]", Run("click GameOverCanvas.OnBackToMenu", "tick", "show"));
 	}
 
