@@ -47,7 +47,7 @@ public class GlobalGameManager : MonoBehaviour
 		// for a new run
 		public void initalizeStatus()
 		{
-			baseSpeed = 10f;
+			baseSpeed = BASE_SPEED;
 			gameScore = 0;
 			gameHighScore = GlobalGameManager.instance.highScores[(int)currentStage];
 			gameOver = false;
@@ -94,6 +94,8 @@ public class GlobalGameManager : MonoBehaviour
 	static readonly string[] ACHIEVEMENT_BOSSES = { "achievement_defeat_boxer", "achievement_defeat_wang", "achievement_defeat_pengu", "achievement_defeat_r_boxer" };
 	static readonly string[] ACHIEVEMENT_DEFEAT_COUNTS = { "achievement_defeat_boxer_10_times", "achievement_defeat_wang_10_times", "achievement_defeat_pengu_10_times", "achievement_defeat_r_boxer_10_times" };
 	const int AD_REWARD_GOLD = 100;
+	// a run's speed, and what it goes back to when the lemon runs out
+	public const float BASE_SPEED = 10f;
 
 	// wired by the host
 	public Font[] fonts;

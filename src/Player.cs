@@ -102,7 +102,7 @@ public class Player : MonoBehaviour
 						if (i == 8)
 						{
 							Destroy(this.items[i].addon);
-							GlobalGameManager.instance.currentGameStatus.baseSpeed = 10f;
+							GlobalGameManager.instance.currentGameStatus.baseSpeed = GlobalGameManager.BASE_SPEED;
 						}
 					}
 					else
