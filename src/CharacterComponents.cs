@@ -62,7 +62,7 @@ public class CharacterComponents : MonoBehaviour
 
             for (int i = 0; i < characterProperties.Length; i++)
             {
-                characterProperties[i].text = Mathf.RoundToInt(player.currentHP).ToString();
+                characterProperties[i].text = Mathf.RoundToInt(i == (int)GameEnum.eCharacterProperties.CP_HP ? player.currentHP : GlobalGameManager.instance.GetcurrentMaxProperties(characterIndex, (GameEnum.eCharacterProperties)i)).ToString();
             }
         }
         if (characterImg)

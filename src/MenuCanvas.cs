@@ -215,10 +215,10 @@ public class MenuCanvas : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Polled every physics tick: sign-in status, the whole menu screen, upgrade prices, the escape
+	/// Polled every frame: sign-in status, the whole menu screen, upgrade prices, the escape
 	/// key and the ad button state are all re-evaluated here.
 	/// </summary>
-	void FixedUpdate () {
+	void Update () {
 		HandleGoogleLogin(GlobalGameManager.instance.IsGoogleSigned());
 		UpdateMenuScreen();
 		for (int i = 0; i < needGolds.Length; i++)

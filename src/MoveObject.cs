@@ -55,7 +55,7 @@ public class MoveObject : MonoBehaviour {
         {
 			// The object holds still until the player is within moveWhenClose on x. After that it
 			// scrolls at the normal speed.
-			if(playerPosition.x - transform.position.x < moveWhenClose)
+			if(transform.position.x - playerPosition.x < moveWhenClose)
             {
 				moveWhenClose = 0;
 			}

@@ -174,6 +174,7 @@ public class Player : MonoBehaviour
 		if (this.currentHP <= 0 && !GlobalGameManager.instance.currentGameStatus.gameOver)
 		{
 			currentHP = 0;
+			GlobalGameManager.instance.currentGameStatus.gameOver = true;
 			this.blinking = 0;
 			this.animator.SetBool("bDead", true);
 			base.StartCoroutine(this.TriggerGameOver());

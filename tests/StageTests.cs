@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -233,7 +234,9 @@ public class StageTests : GameTest
 	public void J24_GameOverSettlesGoldHighScoreSavesAndBackToMenu()
 	{
 		Enter();
-		Until(() => GameObject.Find("GameOverScreen"), 3000); // no jumps: Wolfoo's 100 HP run out before the boss
+		Until(() => P.currentHP <= 0, 3000); // no jumps: Wolfoo's 100 HP run out before the boss
+		Run("tick 5", "click StageCanvas.GamePaused", "click GameOverCanvas.OnResume"); // a pause while falling
+		Until(() => GameObject.Find("GameOverScreen"), 100);
 		string s = Run("show");
 		Assert.Contains("StageCanvas/GameOverScreen: [open]", s);
 		Assert.Contains("GameOverScreen/GameOverText: Game Over", s);
@@ -346,7 +349,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void MoveObject_ThrownObjectsExpireAfterTheirTimeScrollingOnesDoNot()
+	public void MoveObject_ThrownObjectsExpireScrollingOnesDoNotAndWaitingOnesKeepToTheGround()
 	{
 		Enter();
 		Transform items = Tile("100", -10).transform.Find("Items");
@@ -361,5 +364,21 @@ public class StageTests : GameTest
 		Run("tick 10");
 		Assert.True(thrown == null, "gone after its second");
 		Assert.True(lying && lying.transform.position.x < lx - 6f, "a scrolling one stays");
+
+		// At depth 3 an object scrolls at half the ground's speed, but while it waits for the player
+		// to come within moveWhenClose it keeps to the ground.
+		GameObject tile = Tile("1");
+		Transform ground = tile.transform.Find("Grounds").Find("Ground0"), waiting = tile.transform.Find("Items").Find("Heart");
+		waiting.position = new Vector3(ground.position.x + 12, 20, 3);
+		typeof(MoveObject).GetField("moveWhenClose", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(waiting.GetComponent<MoveObject>(), waiting.position.x - P.transform.position.x - 1);
+		float Ratio()
+		{
+			float g = ground.position.x, w = waiting.position.x;
+			Run("tick");
+			return (w - waiting.position.x) / (g - ground.position.x);
+		}
+		Assert.InRange(Ratio(), 0.99f, 1.01f);
+		Run("tick 20");
+		Assert.InRange(Ratio(), 0.49f, 0.51f);
 	}
 }
