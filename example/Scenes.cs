@@ -48,7 +48,7 @@ public static partial class Host
     }
 
     // A serialized field, public or [SerializeField] private, as the inspector sets it.
-    static void Set(object target, string field, object value)
+    public static void Set(object target, string field, object value)
     {
         for (Type t = target.GetType(); t != null; t = t.BaseType)
         {

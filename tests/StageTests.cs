@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -370,7 +369,7 @@ public class StageTests : GameTest
 		GameObject tile = Tile("1");
 		Transform ground = tile.transform.Find("Grounds").Find("Ground0"), waiting = tile.transform.Find("Items").Find("Heart");
 		waiting.position = new Vector3(ground.position.x + 12, 20, 3);
-		typeof(MoveObject).GetField("moveWhenClose", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(waiting.GetComponent<MoveObject>(), waiting.position.x - P.transform.position.x - 1);
+		Host.Set(waiting.GetComponent<MoveObject>(), "moveWhenClose", waiting.position.x - P.transform.position.x - 1);
 		float Ratio()
 		{
 			float g = ground.position.x, w = waiting.position.x;
