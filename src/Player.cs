@@ -52,7 +52,7 @@ public class Player : MonoBehaviour
 		}
 		this.rb = base.GetComponent<Rigidbody2D>();
 		this.FirstJump = Time.time;
-		this.currentHP = GlobalGameManager.instance.GetcurrentMaxProperties((int)GlobalGameManager.instance.playerIndex, GameEnum.eCharacterProperties.CP_HP);
+		this.currentHP = GlobalGameManager.instance.GetcurrentMaxProperties(GlobalGameManager.instance.playerIndex, GameEnum.eCharacterProperties.CP_HP);
 		this.animator.runtimeAnimatorController = (Resources.Load("Animations/Player/Animator_" + GlobalGameManager.instance.characterStates[GlobalGameManager.instance.playerIndex].name, typeof(RuntimeAnimatorController)) as RuntimeAnimatorController);
 
 		this.animator.SetBool("bRun", true);
@@ -97,9 +97,9 @@ public class Player : MonoBehaviour
 						// item was still active; once any item is active (2), the status stays 2
 						// so no expiry blink starts while another item runs.
 						preBlinkingStatus = ((preBlinkingStatus == 2) ? 2 : ((this.items[i].Blinking) ? 3 : 2));
-						// Item 8's effect object and speed last only while the item is owned, so
+						// The lemon's effect object and speed last only while it is owned, so
 						// both end on expiry.
-						if (i == 8)
+						if (i == (int)ItemCollect.eItemKind.ITEM_LEMON)
 						{
 							Destroy(this.items[i].addon);
 							GlobalGameManager.instance.currentGameStatus.baseSpeed = GlobalGameManager.BASE_SPEED;
@@ -108,10 +108,10 @@ public class Player : MonoBehaviour
 					else
 					{
 						preBlinkingStatus = 2;
-						// While item 7 is owned, scale grows 0.25 per frame up to 6, e.g. from 3
+						// While the sword is owned, scale grows 0.25 per frame up to 6, e.g. from 3
 						// to 6 in 12 frames. After it lapses, the branch below shrinks it back to
 						// 3 and ends the attack animation.
-						if (i == 7)
+						if (i == (int)ItemCollect.eItemKind.ITEM_SWORD)
 						{
 							if (gameObject.transform.localScale.x < 6.0f)
 							{
@@ -120,7 +120,7 @@ public class Player : MonoBehaviour
 						}
 					}
 				}
-				else if (i == 7)
+				else if (i == (int)ItemCollect.eItemKind.ITEM_SWORD)
 				{
 					if (gameObject.transform.localScale.x > 3.0f)
 					{
@@ -149,7 +149,7 @@ public class Player : MonoBehaviour
 			}
 			else if (blinkingLastTime + blinkInterval < Time.time)
 			{
-				this.spriteRenderer.enabled = (this.spriteRenderer.enabled ? false : true);
+				this.spriteRenderer.enabled = !this.spriteRenderer.enabled;
 				blinkingLastTime = Time.time;
 			}
 		}
@@ -197,14 +197,12 @@ public class Player : MonoBehaviour
 	{
 		this.grounded = false;
 
-		Transform[] groundCheckers = this.groundCheckers;
-		foreach (Transform transform in groundCheckers)
+		foreach (Transform groundChecker in this.groundCheckers)
 		{
-			Collider2D[] array = Physics2D.OverlapCircleAll(transform.position, 0.02f, whatIsGound);
-			for (int l = 0; l < array.Length; l++)
+			Collider2D[] colliders = Physics2D.OverlapCircleAll(groundChecker.position, 0.02f, whatIsGound);
+			for (int c = 0; c < colliders.Length; c++)
 			{
-				bool flag = array[l].gameObject != base.gameObject;
-				if (flag)
+				if (colliders[c].gameObject != base.gameObject)
 				{
 					this.grounded = true;
 				}
