@@ -24,13 +24,13 @@ public class ResourcePool : MonoBehaviour
 	{
 		// Stage folders are numbered from 1 while the stage enum starts at 0.
 		this.stageNumber = (int)(GlobalGameManager.instance.currentGameStatus.currentStage + 1);
-		Debug.Log(("mapData Length " + mapData.Length));
+		Debug.Log("mapData Length " + mapData.Length);
 		for (int i = 0; i < mapData.Length; i++)
 		{
 			Debug.Log("Loading " + "Prefabs/Maps/Stage" + stageNumber + "/" + mapData[i]);
-			GameObject gameObject = (Instantiate(Resources.Load("Prefabs/Maps/Stage" + stageNumber + "/" + mapData[i], typeof(GameObject))) as GameObject);
-			gameObject.SetActive(false);
-			this.mapObjects.Add(gameObject);
+			GameObject mapObject = (Instantiate(Resources.Load("Prefabs/Maps/Stage" + stageNumber + "/" + mapData[i], typeof(GameObject))) as GameObject);
+			mapObject.SetActive(false);
+			this.mapObjects.Add(mapObject);
 		}
 			LoadBossStage();
 	}
@@ -44,9 +44,9 @@ public class ResourcePool : MonoBehaviour
 		bossMapIndex = -1;
 		for (int i = 0; i < 30; i++)
 		{
-			GameObject gameObject = (Instantiate(Resources.Load("Prefabs/Maps/Stage" + stageNumber + "/" + 100, typeof(GameObject))) as GameObject);
-			gameObject.SetActive(false);
-			this.bossMapObjects.Add(gameObject);
+			GameObject bossMapObject = (Instantiate(Resources.Load("Prefabs/Maps/Stage" + stageNumber + "/" + 100, typeof(GameObject))) as GameObject);
+			bossMapObject.SetActive(false);
+			this.bossMapObjects.Add(bossMapObject);
 		}
 	}
 	/// <summary>
@@ -94,9 +94,9 @@ public class ResourcePool : MonoBehaviour
 	{
 		for (int i = 0; i < this.maxBackgroundNumber; i++)
 		{
-			GameObject gameObject = (Instantiate(Resources.Load("Prefabs/Maps/Stage" + stageNumber + "/Background", typeof(GameObject))) as GameObject);
-			gameObject.SetActive(false);
-			this.backgrounds.Add(gameObject);
+			GameObject background = (Instantiate(Resources.Load("Prefabs/Maps/Stage" + stageNumber + "/Background", typeof(GameObject))) as GameObject);
+			background.SetActive(false);
+			this.backgrounds.Add(background);
 		}
 	}
 	/// <summary>
@@ -121,7 +121,6 @@ public class ResourcePool : MonoBehaviour
 	}
 	public GameObject GetBackgroundObject()
 	{
-		GameObject background = (Instantiate(Resources.Load("Prefabs/Maps/Stage" + stageNumber + "/BackgroundObject",typeof(GameObject))) as GameObject);
-		return background;
+		return (Instantiate(Resources.Load("Prefabs/Maps/Stage" + stageNumber + "/BackgroundObject",typeof(GameObject))) as GameObject);
 	}
 }
