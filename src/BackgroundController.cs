@@ -86,23 +86,23 @@ public class BackgroundController : MonoBehaviour {
         lastBackgroundObject = CreateOneBackground(ri, true);
 
         // create clouds 
-        GameObject go = CreateOneBackgroundObject(ResourceInformation.enumerationSprites.RES_SPRITE_BACKGROUND_CLOUD) as GameObject;
+        GameObject go = CreateOneBackgroundObject(ResourceInformation.enumerationSprites.RES_SPRITE_BACKGROUND_CLOUD);
         // The first cloud lands within one tile width from initialX, and the second one width
         // further on. With initialX 0 and width 20, that is 0 to 20, then 20 to 40.
         go.transform.position = new Vector3(Random.Range(initialX, initialX + lastBackgroundObject.GetComponent<BoxCollider2D>().size.x), go.transform.position.y, go.transform.position.z);
 
-        go = CreateOneBackgroundObject(ResourceInformation.enumerationSprites.RES_SPRITE_BACKGROUND_CLOUD) as GameObject;
+        go = CreateOneBackgroundObject(ResourceInformation.enumerationSprites.RES_SPRITE_BACKGROUND_CLOUD);
         go.transform.position = new Vector3(lastBackgroundObject.GetComponent<BoxCollider2D>().size.x + Random.Range(initialX, initialX + lastBackgroundObject.GetComponent<BoxCollider2D>().size.x), go.transform.position.y, go.transform.position.z);
 
         // create trees
-        go = CreateOneBackgroundObject(ResourceInformation.enumerationSprites.RES_SPRITE_BACKGROUND_TREE) as GameObject;
+        go = CreateOneBackgroundObject(ResourceInformation.enumerationSprites.RES_SPRITE_BACKGROUND_TREE);
         // Trees use the same spread; the second and third both fall in the second width.
         go.transform.position = new Vector3(Random.Range(initialX, initialX + lastBackgroundObject.GetComponent<BoxCollider2D>().size.x), go.transform.position.y, go.transform.position.z);
 
-        go = CreateOneBackgroundObject(ResourceInformation.enumerationSprites.RES_SPRITE_BACKGROUND_TREE) as GameObject;
+        go = CreateOneBackgroundObject(ResourceInformation.enumerationSprites.RES_SPRITE_BACKGROUND_TREE);
         go.transform.position = new Vector3(lastBackgroundObject.GetComponent<BoxCollider2D>().size.x + Random.Range(initialX, initialX + lastBackgroundObject.GetComponent<BoxCollider2D>().size.x), go.transform.position.y, go.transform.position.z);
 
-        go = CreateOneBackgroundObject(ResourceInformation.enumerationSprites.RES_SPRITE_BACKGROUND_TREE) as GameObject;
+        go = CreateOneBackgroundObject(ResourceInformation.enumerationSprites.RES_SPRITE_BACKGROUND_TREE);
         go.transform.position = new Vector3(lastBackgroundObject.GetComponent<BoxCollider2D>().size.x + Random.Range(initialX, initialX + lastBackgroundObject.GetComponent<BoxCollider2D>().size.x), go.transform.position.y, go.transform.position.z);
 
     }
