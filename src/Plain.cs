@@ -61,10 +61,10 @@ public class Plain : MonoBehaviour {
 			if(transform.position.x - playerPosition.x > distToStop)
             {
 				currentTime = Time.time;
-				GameObject temp = Instantiate(Resources.Load(bombString, typeof(GameObject))) as GameObject;
+				GameObject bomb = Instantiate(Resources.Load(bombString, typeof(GameObject))) as GameObject;
 				bombShotSound.Play();
 				// For missiles, z carries missileSpeed; MoveObject reads z as its speed divisor.
-				temp.transform.position = new Vector3(transform.position.x, transform.position.y, dropObject == eDropObject.DO_MISSILE ? missileSpeed : temp.transform.position.z);
+				bomb.transform.position = new Vector3(transform.position.x, transform.position.y, dropObject == eDropObject.DO_MISSILE ? missileSpeed : bomb.transform.position.z);
             }
         }
 	}
