@@ -322,7 +322,7 @@ public class MenuCanvas : MonoBehaviour {
 			{
 				bossImg.GetComponent<UnityEngine.UI.Image>().color = Color.black;
 			}
-			else if ((int)GlobalGameManager.instance.currentGameStatus.currentStage > 2)
+			else if (GlobalGameManager.instance.currentGameStatus.currentStage > GameEnum.eStages.STAGE_3)
 			{
 				bossImg.GetComponent<UnityEngine.UI.Image>().color = Color.red;
 				bossTitle.SetActive(true);
@@ -402,7 +402,7 @@ public class MenuCanvas : MonoBehaviour {
             return;
         }
         GlobalGameManager.instance.currentGameStatus.currentStage--;
-        // Wraps to STAGE_4, while OnNextStage wraps at index 4. This assumes four stages, with
+        // Wraps to STAGE_4, while OnNextStage wraps at STAGE_MAX. This assumes four stages, with
         // STAGE_1 at 0 and STAGE_4 at 3.
         if (GlobalGameManager.instance.currentGameStatus.currentStage < 0)
         {
@@ -419,7 +419,7 @@ public class MenuCanvas : MonoBehaviour {
             return;
         }
         GlobalGameManager.instance.currentGameStatus.currentStage++;
-        if ((int)GlobalGameManager.instance.currentGameStatus.currentStage >= 4)
+        if (GlobalGameManager.instance.currentGameStatus.currentStage >= GameEnum.eStages.STAGE_MAX)
         {
             GlobalGameManager.instance.currentGameStatus.currentStage = GameEnum.eStages.STAGE_1;
         }

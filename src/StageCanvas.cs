@@ -57,7 +57,7 @@ public class StageCanvas : MonoBehaviour
 		startTime = Time.time;
 		bossName.text = GlobalGameManager.instance.stageStates[(int)GlobalGameManager.instance.currentGameStatus.currentStage].bossName;
 		// Stage text is chosen by pairs of stage values, so each locale text covers two stages.
-		if ((int)GlobalGameManager.instance.currentGameStatus.currentStage == 0 || GlobalGameManager.instance.currentGameStatus.currentStage == GameEnum.eStages.STAGE_4)
+		if (GlobalGameManager.instance.currentGameStatus.currentStage == GameEnum.eStages.STAGE_1 || GlobalGameManager.instance.currentGameStatus.currentStage == GameEnum.eStages.STAGE_4)
 		{
 			stageText.text = GlobalGameManager.instance.locale.GetText(11);
 		}else if (GlobalGameManager.instance.currentGameStatus.currentStage == GameEnum.eStages.STAGE_2 || GlobalGameManager.instance.currentGameStatus.currentStage == GameEnum.eStages.STAGE_MAX)
@@ -150,7 +150,7 @@ public class StageCanvas : MonoBehaviour
 		}
 		// Only stages 0 to 2 can unlock the next stage, which keeps the stage index plus 1 within
 		// the four stages.
-		if ((int)GlobalGameManager.instance.currentGameStatus.currentStage < 3 && Mathf.RoundToInt(GlobalGameManager.instance.currentGameStatus.gameScore) >= GlobalGameManager.instance.stageStates[(int)GlobalGameManager.instance.currentGameStatus.currentStage + 1].openScore)
+		if (GlobalGameManager.instance.currentGameStatus.currentStage < GameEnum.eStages.STAGE_4 && Mathf.RoundToInt(GlobalGameManager.instance.currentGameStatus.gameScore) >= GlobalGameManager.instance.stageStates[(int)GlobalGameManager.instance.currentGameStatus.currentStage + 1].openScore)
 		{
 			GlobalGameManager.instance.stageStates[(int)GlobalGameManager.instance.currentGameStatus.currentStage + 1].opened = true;
 		}
