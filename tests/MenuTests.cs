@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// The Menu scene's jobs (J1-J17, J27) driven as a player would, and the rules they rest on.
+// The Menu scene's jobs driven as a player would, and the rules they rest on.
 public class MenuTests : GameTest
 {
 	// The commands, a frame for the menu to refresh, then what the screen shows.
@@ -27,7 +27,7 @@ public class MenuTests : GameTest
 	static void SignOut() { if (Game.IsGoogleSigned()) Game.GoogleSignout(); }
 
 	[Fact]
-	public void J1_MenuOpensWithSavedProgress()
+	public void MenuOpensWithSavedProgress()
 	{
 		File.WriteAllText(prefsFile, "LanguageString\ts\t한국어\nHighScore0\tf\t12.6\nStageClear0\ti\t1\n");
 		Host.Start();
@@ -39,7 +39,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J2_BrowseCharacters()
+	public void BrowseCharacters()
 	{
 		Game.characterStates[1].currentLevel[0] = 3;
 		string s = Screen("click MenuCanvas.OnPrevCharacter");
@@ -52,7 +52,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J3_BrowseStages()
+	public void BrowseStages()
 	{
 		Game.highScores[0] = 4.4f;
 		Game.stageStates[0].cleard = 1;
@@ -72,7 +72,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J4_Upgrade()
+	public void Upgrade()
 	{
 		string s = Screen("click MenuCanvas.OnUpgrade 0");
 		Sees(s, "MenuCanvas/Gold: 400", "MenuCanvas/Property0: 110", "NeedGold0: 200");
@@ -84,7 +84,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J5_BuyCharacter()
+	public void BuyCharacter()
 	{
 		GameObject buy = EngineHost.Objects.Single(g => g.name == "BuyButton");
 		string s = Screen("click MenuCanvas.OnNextCharacter", "click MenuCanvas.OnCharacter");
@@ -104,7 +104,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J6_SoundOption()
+	public void SoundOption()
 	{
 		Sees(Screen("click MenuCanvas.OnOption"), "OptionPanel: [open]", "SoundSlider: [slider 1]");
 		Assert.Equal("no slider: NoSuchSlider\n", Run("slide NoSuchSlider 0.5").Replace("\r", ""));
@@ -120,7 +120,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J7_Language()
+	public void Language()
 	{
 		string s = Screen("click MenuCanvas.OnOption", "click MenuCanvas.OnChangeLanguage 1");
 		Sees(s, "Title: 달릴 친구를 고르세요", "LeaderboardText: 순위표", "SoundText: 소리", "CurrentLanguage: 한국어", "Attribute1: 공격력", "Notice: 알림");
@@ -131,7 +131,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J8_SignInAndOut()
+	public void SignInAndOut()
 	{
 		SignOut();
 		Sees(Screen("click MenuCanvas.OnOption"), "GoogleSign: Sign in");
@@ -142,7 +142,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J9_LeaderboardAndAchievements()
+	public void LeaderboardAndAchievements()
 	{
 		SignOut();
 		Assert.DoesNotContain("achievements open", Said("click MenuCanvas.OnAchievement"));
@@ -153,7 +153,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J10_WatchAdForGold()
+	public void WatchAdForGold()
 	{
 		Sees(Screen("click MenuCanvas.OnAddCoin"), "AdPanel: [open]", "AdText: No ad is ready");
 		Assert.False(GameObject.Find("AdPanel/ConfirmAdButton"));
@@ -166,7 +166,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J11_Coupons()
+	public void Coupons()
 	{
 		Run("click MenuCanvas.OnOption");
 		InputField field = GameObject.Find("OptionPanel/CouponInput").GetComponent<InputField>();
@@ -179,7 +179,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J12_CreditsAndFacebook()
+	public void CreditsAndFacebook()
 	{
 		Sees(Screen("click MenuCanvas.OnCredit"), "CreditPanel: [open]");
 		Assert.DoesNotContain("CreditPanel", Screen("click MenuCanvas.OnCloseCredit"));
@@ -187,7 +187,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J13_QuitBox()
+	public void QuitBox()
 	{
 		Sees(Screen("press Escape"), "ClosePanel: [open]", "QuitMessage: Do you want to quit the game?");
 		Assert.DoesNotContain("ClosePanel", Screen("click MenuCanvas.OnCanceClose"));
@@ -197,7 +197,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J14_ResetData()
+	public void ResetData()
 	{
 		Game.gold = 9;
 		Game.characterStates[1].own = 1;
@@ -213,7 +213,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J15_RunAStage()
+	public void RunAStage()
 	{
 		Run("click MenuCanvas.OnNextCharacter", "click MenuCanvas.OnRun");
 		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
@@ -226,7 +226,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J16_LookAtCharacterInGrid()
+	public void LookAtCharacterInGrid()
 	{
 		Game.characterStates[1].own = 1;
 		string s = Run("click SelectCharacterController.SelectCharacter 2", "show");
@@ -239,7 +239,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J17_BuyOrSelectInGrid()
+	public void BuyOrSelectInGrid()
 	{
 		Game.gold = 6000;
 		Run("click SelectCharacterController.SelectCharacter 2", "click SelectCharacterController.SelectOrPurchase", "tick 5");
@@ -254,7 +254,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J27_ProgressKeptBetweenStarts()
+	public void ProgressKeptBetweenStarts()
 	{
 		Run("click MenuCanvas.OnUpgrade 0", "click MenuCanvas.OnChangeLanguage 1", "quit");
 		Host.Start();

@@ -59,7 +59,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void J18_LoadingScreenInTheLanguageClimbsToTheStage()
+	public void LoadingScreenInTheLanguageClimbsToTheStage()
 	{
 		Run("click MenuCanvas.OnChangeLanguage 1", "click MenuCanvas.OnRun");
 		string s = Run("tick", "show");
@@ -82,7 +82,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void J19_StageStartsWithTheChosenCharacterHudTitleMusicAndMap()
+	public void StageStartsWithTheChosenCharacterHudTitleMusicAndMap()
 	{
 		Run("click MenuCanvas.OnChangeLanguage 1", "click MenuCanvas.OnOption", "type CouponInput givemegolds",
 			"click MenuCanvas.OnCheckCoupon", "click MenuCanvas.OnCancelOption", "click MenuCanvas.OnNextCharacter",
@@ -111,7 +111,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void J20_RunningBringsTilesAndBackgroundsDrainsHpAndRaisesTheHud()
+	public void RunningBringsTilesAndBackgroundsDrainsHpAndRaisesTheHud()
 	{
 		Enter();
 		GameObject firstTile = Live(g => g.name == "1" && g.transform.position.x == -15).Single();
@@ -140,7 +140,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void J21_JumpTwiceNotThriceLandAndNoJumpWhilePaused()
+	public void JumpTwiceNotThriceLandAndNoJumpWhilePaused()
 	{
 		Enter();
 		Rigidbody2D body = P.GetComponent<Rigidbody2D>();
@@ -163,7 +163,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void J22_ItemsGoldHeartSwordLemonMagnetAndTheBlinkAsOneRunsOut()
+	public void ItemsGoldHeartSwordLemonMagnetAndTheBlinkAsOneRunsOut()
 	{
 		Enter();
 		Assert.Contains("StageCanvas/Gold: 10", Run("show"));
@@ -204,7 +204,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void J23_AnObstacleOrADropTakesHpAndBlinksAndBlinkingKeepsSafe()
+	public void AnObstacleOrADropTakesHpAndBlinksAndBlinkingKeepsSafe()
 	{
 		Enter();
 		Run("tick 100"); // the second tile's obstacle
@@ -230,7 +230,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void J24_GameOverSettlesGoldHighScoreSavesAndBackToMenu()
+	public void GameOverSettlesGoldHighScoreSavesAndBackToMenu()
 	{
 		Enter();
 		Until(() => P.currentHP <= 0, 3000); // no jumps: Wolfoo's 100 HP run out before the boss
@@ -262,7 +262,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void J25_BossComesAfterTheMapWeaponsBringItDownAndTheStageIsCleared()
+	public void BossComesAfterTheMapWeaponsBringItDownAndTheStageIsCleared()
 	{
 		Run("click MenuCanvas.OnOption", "type CouponInput showmethemoney", "click MenuCanvas.OnCheckCoupon", "click MenuCanvas.OnCancelOption");
 		for (int i = 0; i < 9; i++) Run("click MenuCanvas.OnUpgrade 0"); // 190 HP: enough to reach the boss and beat it
@@ -292,7 +292,7 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void J26_PauseStopsTimeAndResumeGoesOn()
+	public void PauseStopsTimeAndResumeGoesOn()
 	{
 		Enter();
 		string s = Run("tick 30", "click StageCanvas.GamePaused", "show");
