@@ -99,7 +99,7 @@ public class MenuCanvas : MonoBehaviour {
     AudioSource clickSound, upgradeSound;
     bool prevSignStatus;
     /// <summary>
-    /// Runs on every FixedUpdate as well as at Start, so every label follows the current stage and
+    /// Runs on every Update as well as at Start, so every label follows the current stage and
     /// language without an explicit refresh call.
     /// </summary>
     void UpdateMenuScreen()
@@ -595,7 +595,7 @@ public class MenuCanvas : MonoBehaviour {
     {
         clickSound.volume = GlobalGameManager.instance.option.sound;
         clickSound.Play();
-        // The previous reward message is cleared before showing the ad; FixedUpdate then copies in
+        // The previous reward message is cleared before showing the ad; Update then copies in
         // the manager's new message.
         adMessage.text = string.Empty;
         adPanel.SetActive(false);
